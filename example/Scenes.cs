@@ -125,7 +125,7 @@ public static class Scenes
 		// The playlist: a song bought with coins and one unlocked by a video.
 		dj.playListContainer = Obj("Playlist", scene);
 		Button("BtnClosePlaylist", dj.playListContainer, dj, "ClosePlayList");
-		LockItem Lock(string name, TypeOfLock type, string lockUI)
+		LockItem Lock(string name, TypeOfLock type)
 		{
 			var item = Obj<LockItem>(name, dj.playListContainer);
 			item.typeLock = type;
@@ -133,13 +133,12 @@ public static class Scenes
 			item.price = 500;
 			item.RVC = rvc;
 			item.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "ShowLockDialog"));
-			Obj(lockUI, item.gameObject, false);
 			return item;
 		}
-		var shopItem = Lock("ShopItem", TypeOfLock.Shop, "ShopLockUI");
-		var videoItem = Lock("VideoItem", TypeOfLock.Simple, "VideoLockUI");
-		rvc.shopLockUI = Find(shopItem.gameObject, "ShopLockUI");
-		rvc.simpleLockUI = Find(videoItem.gameObject, "VideoLockUI");
+		var shopItem = Lock("ShopItem", TypeOfLock.Shop);
+		var videoItem = Lock("VideoItem", TypeOfLock.Simple);
+		rvc.shopLockUI = Obj("ShopLockUI", shopItem.gameObject, false);
+		rvc.simpleLockUI = Obj("VideoLockUI", videoItem.gameObject, false);
 		rvc.lockItems.Add(new ListOfList { listItems = { new ListItem { lockItem = shopItem }, new ListItem { lockItem = videoItem } } });
 
 		dj.helpContainer = Obj("Help", scene);
@@ -223,11 +222,6 @@ public static class Scenes
 		particles.AddComponent<ParticleSystemRenderer>();
 		particles.AddComponent<ParticleNoTimeScale>();
 		return scene;
-	}
-
-	static GameObject Find(GameObject parent, string name)
-	{
-		return parent.Walk(true).First(g => g.name == name);
 	}
 
 	public static GameObject Hero()

@@ -8,7 +8,6 @@ public class DJTests : SceneTest
 	public DJTests() : base("dj") { }
 
 	static AudioSource Track => Find<AudioSource>("AudioPlayer");
-	static bool Active(string name) => Scenes.Find(name).activeInHierarchy;
 
 	[Fact]
 	public void SongPadsPlayStopAndSwitchTracks()

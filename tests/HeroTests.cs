@@ -10,7 +10,6 @@ public class HeroTests : SceneTest
 	public HeroTests() : base("hero") { }
 
 	static GameHero Hero => GameHero.Instance;
-	static bool Showing(string name) => Scenes.Find(name).activeInHierarchy;
 	static Point[] Notes() => Scenes.Find("GameItem0").GetComponentsInChildren<Point>();
 	static string KeyOf(Point note) => note.transform.parent.gameObject.name;
 	static GoodAndMiss Effect(string key) => Scenes.Find(key).GetComponentsInChildren<GoodAndMiss>().Last();
@@ -23,21 +22,21 @@ public class HeroTests : SceneTest
 	{
 		Assert.Equal(Mode.mode_2d_game, Hero.mode);
 		Assert.Same(Scenes.Find("GameItem0"), Hero.activeGameItem);
-		Assert.False(Showing("Select"));
+		Assert.False(Active("Select"));
 
 		ToSelect();
 		SceneManager.requestedScene = null;
 		var select = HeroSelect.Instance;
 		Run("click BtnLeft");
 		Assert.Equal(2, select.itemIndex);
-		Assert.True(Showing("SelectItem2") && !Showing("SelectItem0"));
+		Assert.True(Active("SelectItem2") && !Active("SelectItem0"));
 		Run("click BtnRight");
 		Assert.Equal(0, select.itemIndex);
-		Assert.True(Showing("SelectItem0") && !Showing("SelectItem2"));
+		Assert.True(Active("SelectItem0") && !Active("SelectItem2"));
 		Run("click BtnRight", "click BtnNext");
-		Assert.True(Showing("Panel1") && !Showing("Panel0"));
+		Assert.True(Active("Panel1") && !Active("Panel0"));
 		Run("click BtnBack1");
-		Assert.True(Showing("Panel0") && !Showing("Panel1"));
+		Assert.True(Active("Panel0") && !Active("Panel1"));
 		Assert.Null(SceneManager.requestedScene);
 		Run("click BtnBack0");
 		Assert.Equal("menu", SceneManager.requestedScene);
@@ -45,7 +44,7 @@ public class HeroTests : SceneTest
 		Run("click BtnNext", "click BtnMode2");
 		Assert.Equal(Mode.mode_2d_press, Hero.mode);
 		Assert.Same(Scenes.Find("Item1"), Hero.activeGameItem);
-		Assert.True(Showing("Item1Key0") && !Showing("Select"));
+		Assert.True(Active("Item1Key0") && !Active("Select"));
 	}
 
 	[Fact]
@@ -73,7 +72,7 @@ public class HeroTests : SceneTest
 		Assert.Equal("NoteLost", early.GetComponent<UI2DSprite>().sprite2D.name);
 
 		Run("wait 5");
-		Assert.True(Showing("End") && !Showing("Game"));
+		Assert.True(Active("End") && !Active("Game"));
 		Assert.Equal("Score: 1", Find<UILabel>("EndScore").text);
 		Assert.False(Find<AudioSource>("Music").isPlaying);
 	}
@@ -122,7 +121,7 @@ public class HeroTests : SceneTest
 		HeroSelect.Instance.ShowSelect(); // what BtnMenu does
 		Run("click BtnNext", "click BtnMode1");
 		Assert.Equal(Mode.mode_2d_blow, Hero.mode);
-		Assert.True(Showing("Item0Key0") && Showing("Mode2D"));
+		Assert.True(Active("Item0Key0") && Active("Mode2D"));
 		Assert.Equal(new[] { "Item0Key0", "Item0Key1", "Item0Key2", "Item0Key3" }, Hero.soundButtonsAll.Select(b => b.name));
 
 		HeroSelect.Instance.ShowSelect();
@@ -133,14 +132,14 @@ public class HeroTests : SceneTest
 		HeroSelect.Instance.ShowSelect();
 		Run("click BtnMode3");
 		Assert.Equal(Mode.mode_3d_press, Hero.mode);
-		Assert.True(Showing("Item3D0") && Showing("BtnRotate") && Showing("Background3D") && !Showing("Item3D1"));
+		Assert.True(Active("Item3D0") && Active("BtnRotate") && Active("Background3D") && !Active("Item3D1"));
 
 		HeroSelect.Instance.ShowSelect();
 		Run("click BtnMode4");
 		Assert.Equal(Mode.mode_2d_game, Hero.mode);
 		Assert.Equal(3, Hero.curHP);
 		Assert.Equal(1f, Find<UI2DSprite>("HPBar").fillAmount);
-		Assert.True(Showing("ScorePanel") && Showing("GameItem0Key0") && !Showing("BtnMenu"));
+		Assert.True(Active("ScorePanel") && Active("GameItem0Key0") && !Active("BtnMenu"));
 
 		var log = new StringWriter();
 		TextWriter console = Console.Out;
@@ -164,10 +163,10 @@ public class HeroTests : SceneTest
 		Assert.Equal(2f / 3f, bar.fillAmount, 3);
 		Hero.Mistake();
 		Assert.Equal(1f / 3f, bar.fillAmount, 3);
-		Assert.False(Showing("End"));
+		Assert.False(Active("End"));
 		Hero.Mistake();
 		Assert.Equal(0f, bar.fillAmount);
-		Assert.True(Showing("End") && !Hero.gameStarted);
+		Assert.True(Active("End") && !Hero.gameStarted);
 
 		Hero.OpenGame(0, 2);
 		Hero.AddScore(5);

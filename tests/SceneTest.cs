@@ -21,6 +21,11 @@ public abstract class SceneTest
 			Commands.Run(command);
 	}
 
+	protected static bool Active(string name)
+	{
+		return Scenes.Find(name).activeInHierarchy;
+	}
+
 	protected static T Find<T>(string name)
 	{
 		return Scenes.Find<T>(name);

@@ -7,7 +7,6 @@ public class ShopTests : SceneTest
 	public ShopTests() : base("dj") { }
 
 	static RewardedVideoController Shop => RewardedVideoController.Instance;
-	static bool Active(string name) => Scenes.Find(name).activeInHierarchy;
 	static string LastSound => Find<AudioSource>("RewardedVideoController").oneShots.Last().name;
 
 	[Fact]
