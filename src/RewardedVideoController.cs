@@ -219,7 +219,7 @@ public class RewardedVideoController : MonoBehaviour {
 
         for (int i = 0; i < lockItems.Count; i++)
         {
-            int val = 0;
+            int val = 1;
             int j = 0;
 
             foreach (ListItem item in lockItems[i].listItems)
@@ -241,8 +241,8 @@ public class RewardedVideoController : MonoBehaviour {
                         if (item.useMultiplier)
                             multiplier = item.multiplier;
 
-                        // val counts only shop items in this list, but item.multiplier comes from
-                        // the item's position in the whole list. With a base of 2000 and a free
+                        // val counts only shop items in this list, from 1, but item.multiplier comes
+                        // from the item's position in the whole list. With a base of 2000 and a free
                         // reward of 500, val 2 with multiplier 1.25 gives 500 + 2500 = 3000.
                         item.price = lockItem.price = freeRewardAmount * (val - 1) + (int)((startVideoRewardAmount / 2) * (val * multiplier));
                     }

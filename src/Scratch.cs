@@ -180,7 +180,7 @@ public class Scratch : MonoBehaviour
                         sign = 1;
                     }
                 }
-                else if (t.phase == TouchPhase.Ended)
+                else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
                 {
                     isMoving = false;
                     moveSpeed = 1f;

@@ -138,6 +138,11 @@ public class DJTests : SceneTest
 		Run("touch Ended 1100 540 0 0");
 		Assert.Equal(1, scratch.sign);
 		Assert.Equal(1f, scratch.moveSpeed);
+
+		Run("touch Moved 1100 540 0 20", "touch Canceled 1100 540 0 0");
+		Assert.False(scratch.isMoving);
+		Assert.Equal(1, scratch.sign);
+		Assert.Equal(1f, scratch.moveSpeed);
 	}
 
 	[Fact]

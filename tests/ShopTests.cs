@@ -33,6 +33,16 @@ public class ShopTests : SceneTest
 		Assert.True(Find<LockItem>("ShopItem").available);
 		Run("click BtnCloseHelp");
 		Assert.True(Active("Song2"));
+
+		PlayerPrefs.DeleteAll();
+		GameObject scene = Scenes.DJ();
+		scene.GetComponentsInChildren<RewardedVideoController>()[0].autogenerateShopPrices = true;
+		EngineHost.Load(scene);
+		EngineHost.Frame();
+		Run("click BtnCloseHelp", "click BtnPlaylist", "click ShopItem", "click BtnShopYes");
+		Assert.Equal("1000", Find<UILabel>("ShopPrice").text);
+		Assert.Equal("Deny", LastSound);
+		Assert.Equal(0, Shop.currency);
 	}
 
 	[Fact]
