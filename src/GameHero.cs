@@ -235,8 +235,8 @@ public class GameHero : MonoBehaviour
     public void Mistake()
     {
         curHP--;
-        // The float casts avoid integer division. For example, 2 of 3 HP gives 0.667 instead of 0.
-        HPBar.fillAmount = (float)curHP/ (float)maxHP;
+        // The float cast avoids integer division. For example, 2 of 3 HP gives 0.667 instead of 0.
+        HPBar.fillAmount = (float)curHP / maxHP;
         if (curHP <= 0)
             GameOver();
     }

@@ -49,7 +49,7 @@ public class LockItem : MonoBehaviour {
             RVC = RewardedVideoController.Instance;
 
 		// 1 means unlocked; a missing key counts as locked.
-		available = (PlayerPrefs.GetInt("lockitem_" + itemIndex, 0) == 1) ? true : false;
+		available = PlayerPrefs.GetInt("lockitem_" + itemIndex, 0) == 1;
 
         if (RVC.debug)
             available = true;

@@ -261,7 +261,7 @@ public class RewardedVideoController : MonoBehaviour {
 
     void InitAudioSource()
     {
-        aSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+        aSource = gameObject.AddComponent<AudioSource>();
         aSource.spatialBlend = 0;
     }
 

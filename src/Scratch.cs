@@ -157,11 +157,10 @@ public class Scratch : MonoBehaviour
                             return;
                         }
                         CalculateSign();
-                        float spd = t.deltaPosition.magnitude;
-                        this.spd = spd;
+                        spd = t.deltaPosition.magnitude;
                         // Speed scales with drag length. A 30-pixel move gives 3 times the base
                         // speed.
-                        moveSpeed = this.spd * 0.1f;
+                        moveSpeed = spd * 0.1f;
                     }
                 }
                 else if (t.phase == TouchPhase.Stationary)
