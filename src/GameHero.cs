@@ -25,7 +25,7 @@ public class GameHero : MonoBehaviour
     public AudioClip[] easyLoopSounds;
     public SoundButton[] soundButtonsAll;
 
-    [Header("[MicInpuT]")]
+    [Header("[MicInput]")]
     public float minMicLaudness;
     private float micLaudness;
     private float timeLeftToAddScore;

@@ -514,7 +514,7 @@ public class RewardedVideoController : MonoBehaviour {
     /// </summary>
     public static string SecondsToTime(float seconds)
     {
-        microsecs = seconds - (int)seconds;
+        fractionOfSecond = seconds - (int)seconds;
 
         if (seconds > 3600)
         {
@@ -597,5 +597,5 @@ public class RewardedVideoController : MonoBehaviour {
     static int secs;
     static int mins;
     static int hours;
-    static float microsecs;
+    static float fractionOfSecond;
 }

@@ -20,7 +20,7 @@ public class Scratch : MonoBehaviour
     public Touch signTouch;
 
     private string direction;
-    private string lastDireciton;
+    private string lastDirection;
 
     private bool canChange;
 
